@@ -1,0 +1,8 @@
+namespace Oblalix.Net.Core;
+
+// Bound from the Database section.
+public class DatabaseOptions
+{
+    public DatabaseProvider Type { get; set; }
+    public string SqliteDataDirectory { get; set; }
+}
